@@ -126,15 +126,16 @@ using System.IO;
         {
             byte[] key = null;
             byte[] IV = { 0x12, 0x34, 0x56, 0x78, 0x90, 0xAB, 0xCD, 0xEF };
+            FileStream fst = null, ofst = null;
             try
             {
 
                 key = Encoding.UTF8.GetBytes(encryptKey.Substring(0, 8));
 
                 //将待加密文件读到文件流
-                FileStream fst = new FileStream(inputFilePath, FileMode.Open, FileAccess.Read);
+                fst = new FileStream(inputFilePath, FileMode.Open, FileAccess.Read);
                 //用于接收加密后的文件流
-                FileStream ofst = new FileStream(outFilePath, FileMode.OpenOrCreate, FileAccess.Write);
+                ofst = new FileStream(outFilePath, FileMode.OpenOrCreate, FileAccess.Write);
                 ofst.SetLength(0);
                 //每次读取的字节数
                 byte[] bt = new byte[100];
@@ -159,6 +160,14 @@ using System.IO;
 
                 noteMessage = e.Message.ToString();
             }
+            finally
+            {
+                //出错时也关闭两个文件
+                if (ofst != null)
+                    ofst.Close();
+                if (fst != null)
+                    fst.Close();
+            }
         }
 
         //对文件进行DES解密
@@ -168,14 +177,15 @@ using System.IO;
         {
             byte[] key = null;
             byte[] IV = { 0x12, 0x34, 0x56, 0x78, 0x90, 0xAB, 0xCD, 0xEF };
+            FileStream fst = null, ofst = null;
             try
             {
 
                 key = Encoding.UTF8.GetBytes(decryptKey.Substring(0, 8));
                 //将待解密文件读到文件流
-                FileStream fst = new FileStream(inputFilePath, FileMode.Open, FileAccess.Read);
+                fst = new FileStream(inputFilePath, FileMode.Open, FileAccess.Read);
                 //用于接收解密后的文件流
-                FileStream ofst = new FileStream(outFilePath, FileMode.OpenOrCreate, FileAccess.Write);
+                ofst = new FileStream(outFilePath, FileMode.OpenOrCreate, FileAccess.Write);
                 ofst.SetLength(0);
                 //每次读取的字节数
                 byte[] bt = new byte[100];
@@ -199,12 +209,20 @@ using System.IO;
             {
                 noteMessage = e.Message.ToString();
             }
+            finally
+            {
+                //出错时也关闭两个文件
+                if (ofst != null)
+                    ofst.Close();
+                if (fst != null)
+                    fst.Close();
+            }
         }
 
         public void MD5Encrypt()
         {
             MD5 md5Encrypto = new MD5CryptoServiceProvider();
             byte[] MD5_OUTPUT_BUF = md5Encrypto.ComputeHash(Encoding.Default.GetBytes(inputString));
-            this.outString = Encoding.Default.GetString(MD5_OUTPUT_BUF);
+            this.outString = BitConverter.ToString(MD5_OUTPUT_BUF).Replace("-", "");
         }
     }

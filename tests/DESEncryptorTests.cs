@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text;
 using Xunit;
 
 public class DESEncryptorTests
@@ -49,12 +48,11 @@ public class DESEncryptorTests
     }
 
     [Fact]
-    public void MD5EncryptGivesTheDigestReadThroughEncodingDefault()
+    public void MD5EncryptGivesTheDigestInHex()
     {
         DESEncryptor des = new DESEncryptor { InputString = "abc" };
         des.MD5Encrypt();
-        byte[] digest = { 0x90, 0x01, 0x50, 0x98, 0x3c, 0xd2, 0x4f, 0xb0, 0xd6, 0x96, 0x3f, 0x7d, 0x28, 0xe1, 0x7f, 0x72 };
-        Assert.Equal(Encoding.Default.GetString(digest), des.OutString);
+        Assert.Equal("900150983CD24FB0D6963F7D28E17F72", des.OutString);
     }
 
     [Fact]
