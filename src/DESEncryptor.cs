@@ -158,7 +158,7 @@ using System.IO;
             catch (Exception e)
             {
 
-                noteMessage = e.Message.ToString();
+                noteMessage = e.Message;
             }
             finally
             {
@@ -207,7 +207,7 @@ using System.IO;
             }
             catch (Exception e)
             {
-                noteMessage = e.Message.ToString();
+                noteMessage = e.Message;
             }
             finally
             {

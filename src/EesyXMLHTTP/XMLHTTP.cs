@@ -54,7 +54,7 @@ namespace EesyXMLHTTP
                 }
                 catch (Exception e)
                 {
-                    return e.Message.ToString();
+                    return e.Message;
                 }
             }
             else if (method == SendMethod.GET)   // 使用的方法是否为 GET
@@ -76,7 +76,7 @@ namespace EesyXMLHTTP
                 }
                 catch (Exception e)
                 {
-                    return e.Message.ToString();
+                    return e.Message;
                 }
 
             }
