@@ -109,8 +109,7 @@ using System.IO;
 
                 cst.Write(inputbyteArray, 0, inputbyteArray.Length);
                 cst.FlushFinalBlock();
-                Encoding encoding = new UTF8Encoding();
-                outString = encoding.GetString(ms.ToArray());
+                outString = Encoding.UTF8.GetString(ms.ToArray());
             }
             catch (Exception e)
             {
